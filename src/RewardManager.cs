@@ -425,8 +425,8 @@ public class RewardManager : MonoBehaviour
         int summonerUnlocked = SaveDataManager.singleton.saveData.summonerUnlocked - 1;
         // Each tutorial summoner has its entries in blocks of three in the first world's minion
         // list. The chest gives the first two entries of that block.
-        lootList[0] = LootTable.singleton.worldList[0].minionCardLoot[Home2TutorialManager.singleton.currentSummoner * 3];
-        lootList[1] = LootTable.singleton.worldList[0].minionCardLoot[Home2TutorialManager.singleton.currentSummoner * 3 + 1];
+        lootList[0] = new Loot(LootTable.singleton.worldList[0].minionCardLoot[Home2TutorialManager.singleton.currentSummoner * 3]);
+        lootList[1] = new Loot(LootTable.singleton.worldList[0].minionCardLoot[Home2TutorialManager.singleton.currentSummoner * 3 + 1]);
 
 
         rewardGold = Home2TutorialManager.singleton.chestGold;
@@ -507,7 +507,7 @@ public class RewardManager : MonoBehaviour
 
 
             int random = UnityEngine.Random.Range(0, LootTable.singleton.worldList[0].minionCardLoot.Length);
-            premiumLootList.Add(LootTable.singleton.worldList[0].minionCardLoot[random]);
+            premiumLootList.Add(new Loot(LootTable.singleton.worldList[0].minionCardLoot[random]));
             premiumLootList[i].amount = 1;
 
             lootAmount.Add(premiumLootList[i].amount);
@@ -583,7 +583,7 @@ public class RewardManager : MonoBehaviour
         {
             if (lootAmounts[i] > 0)
             {
-                premiumLootList.Add(lootChances[i]);
+                premiumLootList.Add(new Loot(lootChances[i]));
                 premiumLootList[premiumLootList.Count - 1].amount = lootAmounts[i];
             }
         }
