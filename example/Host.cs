@@ -67,7 +67,7 @@ public class Host
                 Call(words[1], words.Skip(2).ToArray());
                 break;
             case "wait":
-                for (float time = 0f; time < Number(words[1]); time += FrameLength)
+                for (float time = Number(words[1]); time > 0f; time -= FrameLength)
                 {
                     Engine.RunFrame(FrameLength);
                 }
