@@ -270,8 +270,9 @@ public class RewardManager : MonoBehaviour
                 watchVideoCurrentTimeText.text = "Ready";
                 // The ad reward handler is subscribed only when the video is ready.
                 // BtnCancelWatchVideo unsubscribes under the same condition, and ReduceChestTime
-                // unsubscribes itself. Together these keep exactly one subscription for each offer
-                // that was shown.
+                // unsubscribes itself. Any earlier subscription is removed first, so an offer shown
+                // again keeps one subscription and one ad shortens the chest once.
+                TSAdsManager.singleton.onRewardedAdsFinish -= ReduceChestTime;
                 TSAdsManager.singleton.onRewardedAdsFinish += ReduceChestTime;
             }
             watchVideoButton.interactable = chestVideoReady; 
@@ -963,9 +964,9 @@ public class RewardManager : MonoBehaviour
         int[] sIndex, sAmount;
 
         int numberOfM = UnityEngine.Random.Range(chest3MinMinion, chest3MaxMinion + 1);
-        // At least 2 distinct summoner entries, up to chest3MaxSummoner. Each gets one card before
-        // any surplus is spread.
-        int numberOfS1 = numberOfS == 1 ? 1 : UnityEngine.Random.Range(2, chest3MaxSummoner + 1);
+        // At least 2 distinct summoner entries, up to chest3MaxSummoner and no more than the
+        // summoner cards. Each gets one card before any surplus is spread.
+        int numberOfS1 = numberOfS == 1 ? 1 : UnityEngine.Random.Range(2, Math.Min(chest3MaxSummoner, numberOfS) + 1);
         int[] mIndexes = new int[numberOfM];
         int[] mAmounts = new int[numberOfM];
 

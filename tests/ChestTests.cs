@@ -99,10 +99,10 @@ public class ChestTests : IDisposable
     }
 
     [Fact]
-    public void WatchVideo_MovesTheChestTwoHoursEarlierOnce_AfterACancelledOffer()
+    public void WatchVideo_MovesTheChestTwoHoursEarlierOnce_AfterACancelledOrRepeatedOffer()
     {
         Start(_save => _save.chestRewardTime.FromSystemTime(In(2, 30, 30)));
-        Run("tap 200 300", "click CancelButton", "tap 200 300", "click WatchButton");
+        Run("tap 200 300", "click CancelButton", "tap 200 300", "tap 200 300", "click WatchButton");
         Assert.False(Shown("WatchVideoPanel"));
         Assert.Equal("0:31", Text("Chest1Timer"));
 
@@ -212,13 +212,20 @@ public class ChestTests : IDisposable
     [Fact]
     public void TutorialPremiumChest_SpendsEightDiamondsOnFiveFirstWorldMinions_ThenEndsTheTutorial()
     {
+        // After the tutorial chest, which unlocks the second minion.
         Start(_save => _save.totalDiamond = 8, true);
+        Run("wait 1", "tap 200 300", "wait 1", "click RewardButton", "wait 1", "click RewardButton", "wait 1", "click RewardButton", "wait 2");
+        RevealCards();
+        bool[] owned = SummonerManager.singleton.summonerList[0].minion.Select(_minion => _minion.unlocked).ToArray();
         int cards = Cards();
         Run("call GetPremiumTutorialReward");
         List<string> picks = RevealCards();
-        Assert.Equal("0", Text("DiamondCounter"));
+        Assert.Equal("10", Text("DiamondCounter"));
         Assert.Equal(5, picks.Count);
         Assert.All(picks, _pick => Assert.Matches("^Minion1-[0-9] x 1", _pick));
+        // Only a minion that was locked shows as new, on its first pick.
+        List<string> minions = picks.Select(_pick => _pick.Split(' ')[0]).ToList();
+        Assert.Equal(minions.Distinct().Where(_minion => !owned[int.Parse(_minion.Substring(8)) - 1]), picks.Where(_pick => _pick.EndsWith(" new")).Select(_pick => _pick.Split(' ')[0]));
         Assert.False(SummonerUIManager.singleton.isTutorial);
 
         Restart();
