@@ -186,11 +186,11 @@ public class RewardManager : MonoBehaviour
         //Check Chest Cooldown
         if (!chestRewardReady)
         {
-            TimeSpan direnaining = chestRewardReadyTime - DateTime.Now.ToUniversalTime();
+            TimeSpan remainingChestTime = chestRewardReadyTime - DateTime.Now.ToUniversalTime();
             // Every component must be at or below zero before the chest counts as ready. A
             // negative span of any size passes, so a chest that has been waiting a long time opens
             // at once.
-            if (direnaining.Days <= 0 && direnaining.Hours <= 0 && direnaining.Minutes <= 0 && direnaining.Seconds <= 0)
+            if (remainingChestTime.Days <= 0 && remainingChestTime.Hours <= 0 && remainingChestTime.Minutes <= 0 && remainingChestTime.Seconds <= 0)
             {
                 chestTimer.text = "OPEN";
                 chestRewardReady = true;
@@ -200,8 +200,8 @@ public class RewardManager : MonoBehaviour
             {
                 // Only Hours and Minutes are shown. Days are part of the ready check above but
                 // never appear in the label.
-                int tHour = direnaining.Hours;
-                int tMinute = direnaining.Minutes;
+                int tHour = remainingChestTime.Hours;
+                int tMinute = remainingChestTime.Minutes;
 
                 // Adds one minute so the countdown rounds up and never shows 0:00 while time is
                 // still left. For example, 1 h 59 min 30 s gives Minutes 59, which becomes 60,
