@@ -683,21 +683,21 @@ public class RewardManager : MonoBehaviour
         // The chest holds 5 cards in total. Summoner cards come first, each minion gets at least
         // one, and the rest go to random minions. For example, S = 1 and M = 3 leave 5 − 1 − 3 = 1
         // extra card.
-        int mStundstonePool = 5 - numberOfS;
+        int mCardPool = 5 - numberOfS;
 
         for (int i = 0; i < mAmounts.Length; i++)
         {
             mAmounts[i] = 1;
         }
-        mStundstonePool -= numberOfM;
+        mCardPool -= numberOfM;
 
 
-        while (mStundstonePool > 0)
+        while (mCardPool > 0)
         {
             int index = UnityEngine.Random.Range(0, mAmounts.Length);
             mAmounts[index]++;
 
-            mStundstonePool--;
+            mCardPool--;
         }
 
         #region add premium loot
@@ -835,7 +835,7 @@ public class RewardManager : MonoBehaviour
         // 15 cards in total: the summoner cards, one enhancement, and the rest minions. For
         // example, S = 2 and M = 4 leave 15 − 2 − 1 = 12 minion cards: one each plus 8 spread at
         // random.
-        int sStundstonePool = (15 - numberOfS) - 1; //total count of s LOOTS is 15, 1 of them will be from enhanchment
+        int mCardPool = (15 - numberOfS) - 1; //total count of s LOOTS is 15, 1 of them will be from enhanchment
 
         if (numberOfS1 >= 0)
         {
@@ -859,15 +859,15 @@ public class RewardManager : MonoBehaviour
         {
             mAmounts[i] = 1;
         }
-        sStundstonePool -= numberOfM;
+        mCardPool -= numberOfM;
 
 
-        while (sStundstonePool > 0)
+        while (mCardPool > 0)
         {
             int index = UnityEngine.Random.Range(0, mAmounts.Length);
             mAmounts[index]++;
 
-            sStundstonePool--;
+            mCardPool--;
         }
 
         #region add premium loot
@@ -1024,7 +1024,7 @@ public class RewardManager : MonoBehaviour
         // 30 cards in total: the summoner cards, two enhancement cards, and the rest minions. For
         // example, S = 4 and M = 6 leave 30 − 4 − 2 = 24 minion cards: one each plus 18 spread at
         // random.
-        int sStundstonePool = (30 - numberOfS) - 2; //total count of s LOOTS is 30, 2 of them will be from enhanchment
+        int mCardPool = (30 - numberOfS) - 2; //total count of s LOOTS is 30, 2 of them will be from enhanchment
 
         if (numberOfS1 >= 0)
         {
@@ -1046,15 +1046,15 @@ public class RewardManager : MonoBehaviour
         {
             mAmounts[i] = 1;
         }
-        sStundstonePool -= numberOfM;
+        mCardPool -= numberOfM;
 
 
-        while (sStundstonePool > 0)
+        while (mCardPool > 0)
         {
             int index = UnityEngine.Random.Range(0, mAmounts.Length);
             mAmounts[index]++;
 
-            sStundstonePool--;
+            mCardPool--;
         }
 
         #region add premium loot
@@ -1205,7 +1205,7 @@ public class RewardManager : MonoBehaviour
         }
 
 
-        int sStundstonePool = (15 - numberOfS) - 1; //total count of s LOOTS is 15, 1 of them will be from enhanchment
+        int mCardPool = (15 - numberOfS) - 1; //total count of s LOOTS is 15, 1 of them will be from enhanchment
 
         if (numberOfS1 >= 0)
         {
@@ -1228,15 +1228,15 @@ public class RewardManager : MonoBehaviour
         {
             mAmounts[i] = 1;
         }
-        sStundstonePool -= numberOfM;
+        mCardPool -= numberOfM;
 
 
-        while (sStundstonePool > 0)
+        while (mCardPool > 0)
         {
             int index = UnityEngine.Random.Range(0, mAmounts.Length);
             mAmounts[index]++;
 
-            sStundstonePool--;
+            mCardPool--;
         }
 
         #region add premium loot
