@@ -653,14 +653,14 @@ public class RewardManager : MonoBehaviour
         int numberOfS = UnityEngine.Random.Range(0, 2);
 
         int[] mLootAmounts = new int[mLootChances.Count];
-        int mSelectedIndex = 0;
+        int sSelectedIndex = 0;
 
         int numberOfM = UnityEngine.Random.Range(chest1MinMinion, chest1MaxMinion + 1); //will consist of between 1 and 3
 
         int[] mIndexes = new int[numberOfM];
         int[] mAmounts = new int[numberOfM];
 
-        if (numberOfS == 1) mSelectedIndex = UnityEngine.Random.Range(0, sLootChances.Count);
+        if (numberOfS == 1) sSelectedIndex = UnityEngine.Random.Range(0, sLootChances.Count);
 
         List<int> tempList = new List<int>();
         // Retries until the index is unused, so each minion appears only once. mLootChances must
@@ -705,7 +705,7 @@ public class RewardManager : MonoBehaviour
         {
             // Builds a new Loot from the table entry, so the amount set here is kept on that new
             // object.
-            Loot sLoot = new Loot(sLootChances[mSelectedIndex]);
+            Loot sLoot = new Loot(sLootChances[sSelectedIndex]);
             sLoot.amount = numberOfS;
             premiumLootList.Add(sLoot);
         }
