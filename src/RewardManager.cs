@@ -789,18 +789,18 @@ public class RewardManager : MonoBehaviour
         // The number of distinct summoner entries. It is 1 when there is one card, or otherwise 1
         // to chest2MaxSummoner. Each entry gets one card, and any surplus cards go to random
         // entries.
-        int numberOfS1 = numberOfS == 1 ? 1 : UnityEngine.Random.Range(1, chest2MaxSummoner + 1);
+        int numberOfSEntries = numberOfS == 1 ? 1 : UnityEngine.Random.Range(1, chest2MaxSummoner + 1);
         int[] mIndexes = new int[numberOfM];
         int[] mAmounts = new int[numberOfM];
 
-        sIndex = new int[numberOfS1];
-        sAmount = new int[numberOfS1];
+        sIndex = new int[numberOfSEntries];
+        sAmount = new int[numberOfSEntries];
 
         List<int> tempList = new List<int>();
 
-        // Distinct summoner entries are required. sLootChances must hold at least numberOfS1
+        // Distinct summoner entries are required. sLootChances must hold at least numberOfSEntries
         // entries, or the retry loop never ends.
-        for (int i = 0; i < numberOfS1; i++)
+        for (int i = 0; i < numberOfSEntries; i++)
         {
             int index = UnityEngine.Random.Range(0, sLootChances.Count);
             if (tempList.Count > 0)
@@ -837,15 +837,15 @@ public class RewardManager : MonoBehaviour
         // random.
         int mCardPool = (15 - numberOfS) - 1; //total count of s LOOTS is 15, 1 of them will be from enhanchment
 
-        if (numberOfS1 >= 0)
+        if (numberOfSEntries >= 0)
         {
             for (int i = 0; i < sAmount.Length; i++)
             {
                 sAmount[i] = 1;
             }
-            // The surplus after one card per entry. If numberOfS1 is larger than numberOfS, this
-            // goes negative and the loop is skipped, so each entry still keeps one card.
-            numberOfS -= numberOfS1;
+            // The surplus after one card per entry. If numberOfSEntries is larger than numberOfS,
+            // this goes negative and the loop is skipped, so each entry still keeps one card.
+            numberOfS -= numberOfSEntries;
             while (numberOfS > 0)
             {
                 int index = UnityEngine.Random.Range(0, sAmount.Length);
@@ -872,7 +872,7 @@ public class RewardManager : MonoBehaviour
 
         #region add premium loot
 
-        for (int i = 0; i < numberOfS1; i++)
+        for (int i = 0; i < numberOfSEntries; i++)
         {
             Loot sLoot = new Loot(sLootChances[sIndex[i]]);
             sLoot.amount = sAmount[i];
@@ -966,12 +966,12 @@ public class RewardManager : MonoBehaviour
         int numberOfM = UnityEngine.Random.Range(chest3MinMinion, chest3MaxMinion + 1);
         // At least 2 distinct summoner entries, up to chest3MaxSummoner and no more than the
         // summoner cards. Each gets one card before any surplus is spread.
-        int numberOfS1 = numberOfS == 1 ? 1 : UnityEngine.Random.Range(2, Math.Min(chest3MaxSummoner, numberOfS) + 1);
+        int numberOfSEntries = numberOfS == 1 ? 1 : UnityEngine.Random.Range(2, Math.Min(chest3MaxSummoner, numberOfS) + 1);
         int[] mIndexes = new int[numberOfM];
         int[] mAmounts = new int[numberOfM];
 
-        sIndex = new int[numberOfS1];
-        sAmount = new int[numberOfS1];
+        sIndex = new int[numberOfSEntries];
+        sAmount = new int[numberOfSEntries];
 
         int[] eIndex = new int[2];
         int[] eAmount = new int[2];
@@ -981,7 +981,7 @@ public class RewardManager : MonoBehaviour
 
         List<int> tempList = new List<int>();
 
-        for (int i = 0; i < numberOfS1; i++)
+        for (int i = 0; i < numberOfSEntries; i++)
         {
             int index = UnityEngine.Random.Range(0, sLootChances.Count);
             if (tempList.Count > 0)
@@ -1026,13 +1026,13 @@ public class RewardManager : MonoBehaviour
         // random.
         int mCardPool = (30 - numberOfS) - 2; //total count of s LOOTS is 30, 2 of them will be from enhanchment
 
-        if (numberOfS1 >= 0)
+        if (numberOfSEntries >= 0)
         {
             for (int i = 0; i < sAmount.Length; i++)
             {
                 sAmount[i] = 1;
             }
-            numberOfS -= numberOfS1;
+            numberOfS -= numberOfSEntries;
             while (numberOfS > 0)
             {
                 int index = UnityEngine.Random.Range(0, sAmount.Length);
@@ -1059,7 +1059,7 @@ public class RewardManager : MonoBehaviour
 
         #region add premium loot
 
-        for (int i = 0; i < numberOfS1; i++)
+        for (int i = 0; i < numberOfSEntries; i++)
         {
             Loot sLoot = new Loot(sLootChances[sIndex[i]]);
             sLoot.amount = sAmount[i];
@@ -1164,16 +1164,16 @@ public class RewardManager : MonoBehaviour
         int[] sIndex, sAmount;
 
         int numberOfM = UnityEngine.Random.Range(chest2MinMinion, chest2MaxMinion + 1);
-        int numberOfS1 = numberOfS == 1 ? 1 : UnityEngine.Random.Range(1, chest2MaxSummoner + 1);
+        int numberOfSEntries = numberOfS == 1 ? 1 : UnityEngine.Random.Range(1, chest2MaxSummoner + 1);
         int[] mIndexes = new int[numberOfM];
         int[] mAmounts = new int[numberOfM];
 
-        sIndex = new int[numberOfS1];
-        sAmount = new int[numberOfS1];
+        sIndex = new int[numberOfSEntries];
+        sAmount = new int[numberOfSEntries];
 
         List<int> tempList = new List<int>();
 
-        for (int i = 0; i < numberOfS1; i++)
+        for (int i = 0; i < numberOfSEntries; i++)
         {
             int index = UnityEngine.Random.Range(0, sLootChances.Count);
             if (tempList.Count > 0)
@@ -1207,13 +1207,13 @@ public class RewardManager : MonoBehaviour
 
         int mCardPool = (15 - numberOfS) - 1; //total count of s LOOTS is 15, 1 of them will be from enhanchment
 
-        if (numberOfS1 >= 0)
+        if (numberOfSEntries >= 0)
         {
             for (int i = 0; i < sAmount.Length; i++)
             {
                 sAmount[i] = 1;
             }
-            numberOfS -= numberOfS1;
+            numberOfS -= numberOfSEntries;
             while (numberOfS > 0)
             {
                 int index = UnityEngine.Random.Range(0, sAmount.Length);
@@ -1241,7 +1241,7 @@ public class RewardManager : MonoBehaviour
 
         #region add premium loot
 
-        for (int i = 0; i < numberOfS1; i++)
+        for (int i = 0; i < numberOfSEntries; i++)
         {
             Loot sLoot = new Loot(sLootChances[sIndex[i]]);
             sLoot.amount = sAmount[i];
