@@ -154,7 +154,7 @@ public class RewardManager : MonoBehaviour
             Touch touch = Input.GetTouch(0);
             if (touch.phase == TouchPhase.Began)
             {
-                RaycastHit hit = new RaycastHit();
+                RaycastHit hit;
                 Ray ray = Camera.main.ScreenPointToRay(touch.position);
 
                 // Only colliders on rayCastMask within 1000 units are hit. Of those, only objects
@@ -213,8 +213,7 @@ public class RewardManager : MonoBehaviour
                     tMinute -= 60;
                     tHour++;
                 }
-                string timerText = tHour.ToString() + ":" + tMinute.ToString("00");
-                chestTimer.text = timerText;
+                chestTimer.text = tHour.ToString() + ":" + tMinute.ToString("00");
             }
         }
     }
@@ -224,8 +223,7 @@ public class RewardManager : MonoBehaviour
     /// </summary>
     public DateTime GetAdvanceTime( DateTime _time, int _hour, int _minute )
     {
-        DateTime advancedTime = _time.Add(new TimeSpan(_hour, _minute, 0));
-        return advancedTime;
+        return _time.Add(new TimeSpan(_hour, _minute, 0));
     }
 
     /// <summary>
@@ -233,8 +231,7 @@ public class RewardManager : MonoBehaviour
     /// </summary>
     public DateTime GetReducedTime( DateTime _time, int _hour, int _minute )
     {
-        DateTime reducedTime = _time.Subtract(new TimeSpan(0, _hour, _minute, 0));
-        return reducedTime;
+        return _time.Subtract(new TimeSpan(0, _hour, _minute, 0));
     }
 
     /// <summary>
@@ -652,7 +649,6 @@ public class RewardManager : MonoBehaviour
         // 0 or 1 summoner card, since the int max is exclusive.
         int numberOfS = UnityEngine.Random.Range(0, 2);
 
-        int[] mLootAmounts = new int[mLootChances.Count];
         int sSelectedIndex = 0;
 
         int numberOfM = UnityEngine.Random.Range(chest1MinMinion, chest1MaxMinion + 1); //will consist of between 1 and 3
@@ -782,7 +778,6 @@ public class RewardManager : MonoBehaviour
         // 1 or 2 summoner cards in total.
         int numberOfS = UnityEngine.Random.Range(1, 3); //will consist between normal S and minions
 
-        int[] mLootAmounts = new int[mLootChances.Count];
         int[] sIndex, sAmount;
 
         int numberOfM = UnityEngine.Random.Range(chest2MinMinion, chest2MaxMinion + 1);
@@ -960,7 +955,6 @@ public class RewardManager : MonoBehaviour
         // 2 to 5 summoner cards.
         int numberOfS = UnityEngine.Random.Range(2, 6); //will consist between normal S and minions
 
-        int[] mLootAmounts = new int[mLootChances.Count];
         int[] sIndex, sAmount;
 
         int numberOfM = UnityEngine.Random.Range(chest3MinMinion, chest3MaxMinion + 1);
@@ -974,7 +968,6 @@ public class RewardManager : MonoBehaviour
         sAmount = new int[numberOfSEntries];
 
         int[] eIndex = new int[2];
-        int[] eAmount = new int[2];
 
         // Keeps the summoner list used for this roll in a public field.
         checkLoot = sLootChances;
@@ -1014,11 +1007,9 @@ public class RewardManager : MonoBehaviour
 
         // These two enhancement picks may repeat. Repeats are handled when the loot is added
         // below.
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < eIndex.Length; i++)
         {
-            int index = UnityEngine.Random.Range(0, eLootChances.Count);
-
-            eIndex[i] = index;
+            eIndex[i] = UnityEngine.Random.Range(0, eLootChances.Count);
         }
 
         // 30 cards in total: the summoner cards, two enhancement cards, and the rest minions. For
@@ -1160,7 +1151,6 @@ public class RewardManager : MonoBehaviour
         // of summoner cards, one enhancement and minions.
         int numberOfS = UnityEngine.Random.Range(1, 3); //will consist between normal S and minions
 
-        int[] mLootAmounts = new int[mLootChances.Count];
         int[] sIndex, sAmount;
 
         int numberOfM = UnityEngine.Random.Range(chest2MinMinion, chest2MaxMinion + 1);
