@@ -334,7 +334,7 @@ public class RewardManager : MonoBehaviour
 
         lootAmount = new List<int>();
         lootAmount.Clear();
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < lootList.Length; i++)
         {
             // The amount is recorded before any unlock lowers it. The reveal panel then shows the
             // full count received, while only the remainder is added to the card totals.
@@ -439,7 +439,7 @@ public class RewardManager : MonoBehaviour
 
         lootAmount = new List<int>();
         lootAmount.Clear();
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < lootList.Length; i++)
         {
             lootAmount.Add(lootList[i].amount);
 
@@ -1069,7 +1069,7 @@ public class RewardManager : MonoBehaviour
         // cards in total.
         if (eIndex[0] != eIndex[1])
         {
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < eIndex.Length; i++)
             {
                 Loot eLoot = new Loot(eLootChances[eIndex[i]]);
 
