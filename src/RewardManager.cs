@@ -163,7 +163,7 @@ public class RewardManager : MonoBehaviour
                 {
                     if (hit.collider.CompareTag("RewardObject"))
                     {
-                        hit.collider.GetComponent<RewardObjectBehaviour>().OnTab();
+                        hit.collider.GetComponent<RewardObjectBehaviour>().OnTap();
                     }
                 }
             }

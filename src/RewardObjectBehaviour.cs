@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// A chest on the home screen. RewardManager calls OnTab when the chest's collider is tapped.
+/// A chest on the home screen. RewardManager calls OnTap when the chest's collider is tapped.
 /// </summary>
 public class RewardObjectBehaviour : MonoBehaviour
 {
@@ -10,7 +10,7 @@ public class RewardObjectBehaviour : MonoBehaviour
     // The tutorial chest's own ready flag, set by RewardManager.ReadyChest.
     public bool rewardReady;
 
-    public void OnTab()
+    public void OnTap()
     {
         if (SummonerUIManager.singleton.isTutorial)
         {
