@@ -11,7 +11,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The jobs of the reward chests and the rules they rest on, each through the example's home
+/// What the reward chests do, and the rules that rests on, each through the example's home
 /// scene, driven by the host's tap, click, call and wait commands.
 /// </summary>
 public class ChestTests : IDisposable
